@@ -1,5 +1,5 @@
 using Cysharp.Threading.Tasks;
-using VallezaFramework;
+using DltFramework;
 using Microsoft.MixedReality.Toolkit.UI;
 using Microsoft.MixedReality.Toolkit.Utilities.Solvers;
 using System;

@@ -164,8 +164,8 @@ public class StepControllerSceneComponent : SceneComponent
         {
             StopCoroutine(startNextStep);
         }
-        // The check allows stepIndex == iconList.Count, and that step reads iconList[stepIndex]
-        // once its action finishes.
+        // The check allows stepIndex == iconList.Count so that the closing action plays; that step
+        // ends once its action finishes.
         if (stepIndex <= iconList.Count && startTime)
         {
             startNextStep = StartCoroutine(StartNextStep());
@@ -182,6 +182,7 @@ public class StepControllerSceneComponent : SceneComponent
         {
             return action.Status == ActionStatus.Finished;
         });
+        if (stepIndex == iconList.Count) yield break;
         clickCount = 0;
         ListenerFrameComponent.Instance.iconMenuControllerComponent.SetHighLightTask(GetEntity<Transform>(iconList[stepIndex].ToString()).gameObject, true);
         // Moves on only after a correct click while the drill is still live.
@@ -209,7 +210,7 @@ public class StepControllerSceneComponent : SceneComponent
         clickTime = 0;
         clickCount++;
         // Sets the flag the step coroutine waits on and returns it as the result.
-        return isClickRight = clickIndex == iconList[stepIndex];
+        return isClickRight = stepIndex < iconList.Count && clickIndex == iconList[stepIndex];
     }
 
     /// <summary>
