@@ -112,8 +112,7 @@ public class DrillScene
                 Input(words[0], argument);
                 break;
             case "move":
-                float[] position = Array.ConvertAll(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray(), value => float.Parse(value, CultureInfo.InvariantCulture));
-                Find("Env").transform.localPosition = new Vector3(position[0], position[1], position[2]);
+                Move(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries));
                 break;
             case "show":
                 Show();
@@ -137,6 +136,18 @@ public class DrillScene
         _handTracked = detected;
         HandConstraintPalmUp palm = Find("IconMenu").GetComponent<HandConstraintPalmUp>();
         (detected ? palm.OnFirstHandDetected : palm.OnLastHandLost).Invoke();
+    }
+
+    private void Move(string[] words)
+    {
+        GameObject target = Find(words[0]);
+        if (target == null)
+        {
+            Console.WriteLine("no object at: " + words[0]);
+            return;
+        }
+        float[] position = Array.ConvertAll(words.Skip(1).ToArray(), value => float.Parse(value, CultureInfo.InvariantCulture));
+        target.transform.localPosition = new Vector3(position[0], position[1], position[2]);
     }
 
     private void Input(string gesture, string path)

@@ -34,7 +34,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
 
         // The simulated clock, in seconds since the scene was loaded.
-        public static double Now { get; private set; }
+        private static double Now { get; set; }
 
         // A new, empty scene on this thread.
         public static void Reset()

@@ -36,11 +36,9 @@ namespace Visualization
         }
 
         // Starts the action from its beginning, even when it already runs.
-        public IAction GetAndStart(string actionName)
+        public void GetAndStart(string actionName)
         {
-            GraphAction action = (GraphAction)GetAction(actionName);
-            action?.Start();
-            return action;
+            ((GraphAction)GetAction(actionName))?.Start();
         }
 
         public void Clear()

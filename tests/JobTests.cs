@@ -255,7 +255,7 @@ public class JobTests : DrillTest
         StartDrill("InKind");
         Type("hand on", "wait 3.1", "quit");
         bool[] blink = { Shown("3/Blink1"), Shown("3/Blink2") };
-        Type("focus 3Gam", "hand off", "wait 1");
+        Type("focus 3Gam", "hand off", "wait 0.25");
         Assert.True(Shown("3/Normal"));
         Assert.True(Shown("IconManager"));
         Assert.Equal(blink, new[] { Shown("3/Blink1"), Shown("3/Blink2") });
