@@ -515,8 +515,8 @@ public class IconMenuControllerComponent : SceneComponent
         // Each icon relies on a fixed child order: 0 is the normal image, 1 and 2 are the two
         // blink frames, and 3 is the hover image. Reordering the children in the scene breaks
         // ExamIconEnter, ExamIconExit, HighLightTask and IconImageReset.
-        GameObject iconSe = icon.transform.GetChild(1).gameObject;
-        GameObject iconSe1 = icon.transform.GetChild(2).gameObject;
+        GameObject iconBlinkFrame1 = icon.transform.GetChild(1).gameObject;
+        GameObject iconBlinkFrame2 = icon.transform.GetChild(2).gameObject;
         // When isOn is false the coroutine ends at once and leaves the frames as they are.
         // Clearing them is left to IconImageReset.
         if (isOn)
@@ -526,11 +526,11 @@ public class IconMenuControllerComponent : SceneComponent
                 // The blink alternates the two frame children at index 1 and 2, each shown for
                 // 0.25 s, so one full blink cycle takes 0.5 s. The loop has no exit of its own and
                 // ends only through StopCoroutine.
-                DisPlayObj(false, iconSe1);
-                DisPlayObj(true, iconSe);
+                DisPlayObj(false, iconBlinkFrame2);
+                DisPlayObj(true, iconBlinkFrame1);
                 yield return new WaitForSeconds(0.25f);
-                DisPlayObj(true, iconSe1);
-                DisPlayObj(false, iconSe);
+                DisPlayObj(true, iconBlinkFrame2);
+                DisPlayObj(false, iconBlinkFrame1);
                 yield return new WaitForSeconds(0.25f);
             }
         }
@@ -560,13 +560,13 @@ public class IconMenuControllerComponent : SceneComponent
     private void IconImageReset(GameObject icon)
     {
         GameObject iconNormal = icon.transform.GetChild(0).gameObject;
-        GameObject iconSe = icon.transform.GetChild(1).gameObject;
-        GameObject iconSe1 = icon.transform.GetChild(2).gameObject;
-        GameObject iconSezi = icon.transform.GetChild(3).gameObject;
+        GameObject iconBlinkFrame1 = icon.transform.GetChild(1).gameObject;
+        GameObject iconBlinkFrame2 = icon.transform.GetChild(2).gameObject;
+        GameObject iconHover = icon.transform.GetChild(3).gameObject;
 
         DisPlayObj(true, iconNormal);
-        DisPlayObj(false, iconSe);
-        DisPlayObj(false, iconSe1);
-        DisPlayObj(false, iconSezi);
+        DisPlayObj(false, iconBlinkFrame1);
+        DisPlayObj(false, iconBlinkFrame2);
+        DisPlayObj(false, iconHover);
     }
 }
