@@ -158,10 +158,10 @@ public class NormalRun : BaseWindow
 
     IEnumerator ShowText()
     {
-        var entityTransformAudio = _showText.transform.parent.GetComponent<AudioSource>();
-        var titleAudio = _showText.GetComponent<AudioSource>();
-        AudioFrameComponent.Instance.PlayEffectAudio("打字", entityTransformAudio);
-        AudioFrameComponent.Instance.PlayEffectAudio("00旁白", titleAudio);
+        var typingAudio = _showText.transform.parent.GetComponent<AudioSource>();
+        var narrationAudio = _showText.GetComponent<AudioSource>();
+        AudioFrameComponent.Instance.PlayEffectAudio("打字", typingAudio);
+        AudioFrameComponent.Instance.PlayEffectAudio("00旁白", narrationAudio);
         string content = "\u2003\u2003苯乙烯精馏装置塔底输送泵出口连接法兰处发生泄露，装置现场地面弥散大面积的苯乙烯焦油，泄露的苯乙烯焦油因静电被点燃发生火灾，现场有人员受伤晕倒，被正在巡检的外操员发现。(点击确认按钮开始安全演练)";
         _showText.text = "";
         for (int i = 0; i < content.Length; i++)
@@ -179,7 +179,7 @@ public class NormalRun : BaseWindow
         }
 
         // Only the typing sound is stopped; the narration runs to its own end.
-        AudioFrameComponent.Instance.StopEffectAudio(entityTransformAudio);
+        AudioFrameComponent.Instance.StopEffectAudio(typingAudio);
         DisPlayObj(true, _btn);
     }
 
